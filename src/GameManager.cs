@@ -132,7 +132,7 @@ public class GameManager : MonoBehaviour {
 		for(int i = 0; i < RedObjects.Length - 1; i++) {
 			RedInt = Random.Range(0,RedObjects.Length);
 			if(currentRedPoints > costs[RedInt]) {
-				indicatorBlu.transform.position = RedPoints[i].transform.position;
+				indicatorRed.transform.position = RedPoints[i].transform.position;
 				Instantiate(RedObjects[RedInt],RedPoints[i].transform.position,Quaternion.identity);
 				currentRedPoints -= costs[RedInt];
 				// Each used spot is cleared, so a second call would throw on it.
