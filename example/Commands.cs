@@ -36,7 +36,6 @@ public static class Commands {
 			frames = Math.Max(1, (int)Math.Round(Number(w[1]) / Host.Step));
 		}
 		else if(w[0] == "show") {
-			Show();
 		}
 		else if(w.All(k => k == "Fire1" || Enum.IsDefined(typeof(KeyCode), k))) {
 			Input.down.UnionWith(w);
@@ -46,6 +45,9 @@ public static class Commands {
 		}
 		for(int i = 0; i < frames && !Host.quit; i++) {
 			Host.Frame();
+		}
+		if(w[0] == "show") {
+			Show();
 		}
 	}
 
