@@ -11,7 +11,7 @@ using System.Reflection;
 namespace UnityEngine {
 
 	/// <summary>
-	/// What the host drives the engine with: levels, reported contacts and frames.
+	/// What the host drives the engine with: levels, UI events, contacts and frames.
 	/// </summary>
 	public static class Host {
 		public const float Step = 0.02f;
@@ -104,7 +104,7 @@ namespace UnityEngine {
 		public static void Frame() {
 			Time.deltaTime = Step * Time.timeScale;
 			now += Time.deltaTime;
-			List<MonoBehaviour> scripts = scene.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+			List<MonoBehaviour> scripts = Objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
 			foreach(MonoBehaviour s in scripts) {
 				if(!s.started && s.enabled && s.gameObject.activeInHierarchy) {
 					s.started = true;

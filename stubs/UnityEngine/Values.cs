@@ -64,7 +64,6 @@ namespace UnityEngine {
 	}
 
 	public struct LayerMask {
-		public int value;
 	}
 
 	public struct Ray {
