@@ -202,7 +202,9 @@ public class CubeMove : MonoBehaviour {
 
 		}
 
-		// CubeObj is the list from the last Update, so its entries are re-checked by tag.
+		// CubeObj is found again here: the list from the last Update may hold cubes destroyed since, or be
+		// unset before the first Update. Its entries are re-checked by tag.
+		CubeObj = GameObject.FindGameObjectsWithTag (enemyId);
 		if (CubeObj.Length > 0) {
 
 			foreach (GameObject o in CubeObj){

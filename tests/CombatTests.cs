@@ -59,8 +59,9 @@ public class CombatTests : Play {
 		Game(1);
 		Run("Q", "click GameController OnSpeed 10", "wait 6.2", "A", "A", "A", "A", "Q", "O", "U");
 		// No physics moves cubes here: put the kamikaze where its hops would take it, 2 and 6 from the red cubes.
+		// It is hit before its first Update.
 		Find("BluKamikaze(Clone)").transform.position = new Vector3(-8, 0, 0);
-		Run("wait 0.02", "hit BluKamikaze(Clone) RedCube(Clone)");
+		Run("hit BluKamikaze(Clone) RedCube(Clone)");
 		Assert.Null(Find("BluKamikaze(Clone)"));
 		Assert.Equal(1, Count("RedCube(Clone)"));
 		Assert.Equal(50, Get<CubeMove>("RedCube(Clone)").health);
