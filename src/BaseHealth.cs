@@ -80,7 +80,7 @@ public class BaseHealth : MonoBehaviour {
 
 		panel.SetActive (true);
 
-		if (PlayerPrefs.GetInt ("coop") == 0) {
+		if (PlayerPrefs.GetInt ("coop") != 1) {
 
 			hud.SetActive (false);
 

@@ -96,6 +96,20 @@ public class CombatTests : Play {
 	}
 
 	[Fact]
+	public void OwnBaseFallingInSurvivalHidesTheHud() {
+		Game(2);
+		Run("wait 5.1");
+		string red = Host.Objects.First(o => o.tag == "Red").name;
+		for(int i = 0; i < 7; i++) {
+			Run("hit " + red + " BaseBlu");
+		}
+		Run("wait 0.02");
+		Assert.NotNull(Find("BluLost"));
+		Assert.Null(Find("HUD"));
+		Assert.Equal(0.5f, Time.timeScale);
+	}
+
+	[Fact]
 	public void TurretLosesHealthShakesTheCameraAndExplodesBelowOne() {
 		Cubes();
 		Transform bar = Find("Bar").transform;
