@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Rotates from mouse input scaled by frame time; vertical angle is kept within the Y limits.
+/// Rotates by the mouse's motion in each frame; vertical angle is kept within the Y limits.
 /// </summary>
 public class MouseLook : MonoBehaviour {
 
@@ -20,8 +20,8 @@ public class MouseLook : MonoBehaviour {
 
 	void Update()
 	{
-		mouseX = Input.GetAxis("Mouse X") * Time.deltaTime;
-		mouseY = Input.GetAxis("Mouse Y") * Time.deltaTime;
+		mouseX = Input.GetAxis("Mouse X");
+		mouseY = Input.GetAxis("Mouse Y");
 
 		if (axes == RotationAxes.MouseXAndY)
 		{

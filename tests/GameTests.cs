@@ -139,10 +139,13 @@ public class GameTests : Play {
 	public void MouseTurnsTheRigAndStopsAtTheVerticalLimit() {
 		Game(0);
 		Assert.True(Get<Rigidbody>("Rig").freezeRotation);
-		Run("axis Mouse X 50", "axis Mouse Y 1000");
+		Run("axis Mouse X 1", "axis Mouse Y 1000");
 		Transform rig = Find("Rig").transform;
 		Assert.Equal(15, rig.localEulerAngles.y, 3);
 		Assert.Equal(300, rig.localEulerAngles.x, 3);
+		// The same motion turns as far when a frame takes twice as long.
+		Run("click GameController OnSpeed 2", "axis Mouse X 1");
+		Assert.Equal(30, rig.localEulerAngles.y, 3);
 	}
 
 	[Fact]
@@ -151,7 +154,7 @@ public class GameTests : Play {
 		MouseLook look = Get<MouseLook>("Rig");
 		Transform rig = look.transform;
 		look.axes = MouseLook.RotationAxes.MouseX;
-		Run("axis Mouse X 50", "axis Mouse Y 50");
+		Run("axis Mouse X 1", "axis Mouse Y 50");
 		Assert.Equal(new[] { 0, 15f }, new[] { rig.localEulerAngles.x, (float)System.Math.Round(rig.localEulerAngles.y, 3) });
 		look.axes = MouseLook.RotationAxes.MouseY;
 		Run("axis Mouse Y -1000", "axis Mouse X 50");
