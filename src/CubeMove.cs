@@ -42,7 +42,7 @@ public class CubeMove : MonoBehaviour {
 			
 			if (health <= 0) {
 
-				GameObject ex = Instantiate (explosion, transform.position, Quaternion.identity) as GameObject;	
+				Instantiate (explosion, transform.position, Quaternion.identity);
 				Destroy (gameObject);
 
 			}

@@ -46,7 +46,7 @@ public class CubeSpawner : MonoBehaviour {
 
 				GetComponent<AudioSource> ().PlayOneShot (a);
 
-				GameObject g = Instantiate (cube, point.transform.position, Quaternion.identity) as GameObject;
+				GameObject g = Instantiate (cube, point.transform.position, Quaternion.identity);
 
 				if (g.GetComponent<Rigidbody> ()) {
 
@@ -65,7 +65,7 @@ public class CubeSpawner : MonoBehaviour {
 		// A counter spawner with spawnCount 0 at start destroys itself on its first frame.
 		if (counter && spawnCount == 0) {
 
-			Instantiate (explosion, transform.position, transform.transform.rotation);
+			Instantiate (explosion, transform.position, transform.rotation);
 			Destroy (gameObject);
 
 		}

@@ -34,8 +34,6 @@ public class FreeLookCam : MonoBehaviour {
 		float v = Input.GetAxis ("Vertical") * Time.deltaTime;
 
 		RaycastHit hit;
-		Vector3 fwd = transform.position;
-		Vector3 direction = gameObject.transform.TransformDirection (Vector3.forward);
 
 		Ray ray = camera.ScreenPointToRay (new Vector3 (Input.mousePosition.x, Input.mousePosition.y,0f));
 	
@@ -62,7 +60,7 @@ public class FreeLookCam : MonoBehaviour {
 
 		}
 
-		Debug.DrawRay (fwd, direction, Color.red);
+		Debug.DrawRay (transform.position, transform.TransformDirection (Vector3.forward), Color.red);
 
 	}
 

@@ -243,10 +243,8 @@ public class GameController : MonoBehaviour {
 			coopCount[1] += Time.deltaTime;
 			// Whole-second count becomes each player's shown points, so spending must subtract
 			// from coopCount, not coopInt.
-			int b0 = (int)coopCount[0];
-			int c0 = (int)coopCount[1];
-			coopInt[0] = b0;
-			coopInt[1] = c0;
+			coopInt[0] = (int)coopCount[0];
+			coopInt[1] = (int)coopCount[1];
 			// The note shows only above the cost, while spawning allows equal, so at exactly the
 			// cost the note stays hidden.
 			if(coopInt[0] > coopNecess[0]) {
@@ -479,10 +477,10 @@ public class GameController : MonoBehaviour {
 		PlayerPrefs.SetInt("fps",b?0:1);
 		
 		if(fb) {
-			fps.gameObject.SetActive(true);
+			fps.SetActive(true);
 		}
 		else {
-			fps.gameObject.SetActive(false);
+			fps.SetActive(false);
 		}
 	}
 	public void OnChangeQuality (int i) {

@@ -8,8 +8,7 @@ public class SteamArchievemts : MonoBehaviour {
 	
 	void Start () {
 		if(SteamManager.Initialized) {
-			string name = SteamFriends.GetPersonaName();
-			Debug.Log(name);
+			Debug.Log(SteamFriends.GetPersonaName());
 		}
 	}
 

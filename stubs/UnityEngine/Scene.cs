@@ -198,10 +198,6 @@ namespace UnityEngine {
 			Host.scene.Add(this);
 		}
 
-		public GameObject gameObject {
-			get { return this; }
-		}
-
 		public bool activeSelf {
 			get { return active; }
 		}
