@@ -10,7 +10,7 @@ using UnityStandardAssets.ImageEffects;
 public class GameController : MonoBehaviour {
 	
 	//Survival and TwoPlayers and CausalGameController
-	private float sur;
+	private float survivalTime;
 	public GameObject survivalPoint;
 	public float speed = 1;
 	public GameObject[] enemyBase;
@@ -36,8 +36,8 @@ public class GameController : MonoBehaviour {
 	/// <summary>
 	/// Seconds between enemy spawns; grows after each spawn by a share set by difficulty.
 	/// </summary>
-	private int pn = 40;
-	private int ep;
+	private int spawnInterval = 40;
+	private int spawnSeconds;
 	/// <summary>
 	/// Spawn timer; starting at 50 makes the first spawn come about 8 seconds in, once its floor
 	/// passes 41.
@@ -47,8 +47,8 @@ public class GameController : MonoBehaviour {
 	public GameObject[] spwn;
 	public GameObject note;
 	public GameObject cam;
-	private float sc;
-	private float sct = 0.5f;
+	private float shakeTime;
+	private float shakeDuration = 0.5f;
 	public float shakeAmount;
 	public bool sh;
 	public Vector3 pos;
@@ -150,12 +150,12 @@ public class GameController : MonoBehaviour {
 		
 		//CamShake
 		if(sh) {
-			// Shakes for sct seconds, then snaps back to pos; a lerp factor of 1 returns the full
-			// way in one frame.
+			// Shakes for shakeDuration seconds, then snaps back to pos; a lerp factor of 1 returns
+			// the full way in one frame.
 			cam.transform.localPosition += Random.insideUnitSphere * shakeAmount * Time.deltaTime;
-			sc+=Time.deltaTime;
-			if(sc > sct) {
-				sc = 0;
+			shakeTime+=Time.deltaTime;
+			if(shakeTime > shakeDuration) {
+				shakeTime = 0;
 				sh = false;
 			}
 		}
@@ -177,31 +177,32 @@ public class GameController : MonoBehaviour {
 			t+=Time.deltaTime;
 			GamePoints = (int)t;
 			e+=Time.deltaTime;
-			ep = (int)e;
-			// Spawns once the whole-second timer passes pn + 1. With pn 40: spawn at 42, timer
-			// drops to 2, and pn becomes 60 on easy or normal, 53 on hard, 50 on cubic.
-			if(ep > pn + 1) {
+			spawnSeconds = (int)e;
+			// Spawns once the whole-second timer passes spawnInterval + 1. With spawnInterval 40:
+			// spawn at 42, timer drops to 2, and spawnInterval becomes 60 on easy or normal, 53 on
+			// hard, 50 on cubic.
+			if(spawnSeconds > spawnInterval + 1) {
 				int i = Random.Range(0,p.Length);
 				Instantiate(spwn[Random.Range(0,spwn.Length)],p[i].transform.position,p[i].transform.rotation);
 				// Subtracting rather than resetting keeps the overshoot for the next interval.
-				e-=pn;
+				e-=spawnInterval;
 				
 				//Easy
 				if(PlayerPrefs.GetInt("difficult") == 0) {
 					// Integer division, so each growth step rounds down.
-					pn+=pn/2;
+					spawnInterval+=spawnInterval/2;
 				}
 				//Normal
 				if(PlayerPrefs.GetInt("difficult") == 1) {
-					pn+=pn/2;
+					spawnInterval+=spawnInterval/2;
 				}
 				//Hard
 				if(PlayerPrefs.GetInt("difficult") == 2) {
-					pn+=pn/3;
+					spawnInterval+=spawnInterval/3;
 				}
 				//Cubic
 				if(PlayerPrefs.GetInt("difficult") == 3) {
-					pn+=pn/4;
+					spawnInterval+=spawnInterval/4;
 				}
 			}
 			
@@ -371,12 +372,12 @@ public class GameController : MonoBehaviour {
 		else
 		if(PlayerPrefs.GetInt("coop") == 2) {
 			//Survival
-			sur+=Time.deltaTime;
-			survivalPoint.GetComponentInChildren<Text>().text = ""+sur;
+			survivalTime+=Time.deltaTime;
+			survivalPoint.GetComponentInChildren<Text>().text = ""+survivalTime;
 			// Saves survival time as best score whenever it is beaten, writing on each frame while
 			// ahead.
-			if(PlayerPrefs.GetFloat("score")<sur) {
-				PlayerPrefs.SetFloat("score",sur);
+			if(PlayerPrefs.GetFloat("score")<survivalTime) {
+				PlayerPrefs.SetFloat("score",survivalTime);
 			}
 			//Panel HUD off
 			if(!panelHud.activeSelf) {
@@ -389,27 +390,27 @@ public class GameController : MonoBehaviour {
 			t+=Time.deltaTime;
 			GamePoints = (int)t;
 			e+=Time.deltaTime;
-			ep = (int)e;
-			if(ep > pn + 1) {
+			spawnSeconds = (int)e;
+			if(spawnSeconds > spawnInterval + 1) {
 				int i = Random.Range(0,p.Length);
 				Instantiate(spwn[Random.Range(0,spwn.Length)],p[i].transform.position,p[i].transform.rotation);
-				e-=pn;
+				e-=spawnInterval;
 				
 				//Easy
 				if(PlayerPrefs.GetInt("difficult") == 0) {
-					pn+=pn/2;
+					spawnInterval+=spawnInterval/2;
 				}
 				//Normal
 				if(PlayerPrefs.GetInt("difficult") == 1) {
-					pn+=pn/2;
+					spawnInterval+=spawnInterval/2;
 				}
 				//Hard
 				if(PlayerPrefs.GetInt("difficult") == 2) {
-					pn+=pn/3;
+					spawnInterval+=spawnInterval/3;
 				}
 				//Cubic
 				if(PlayerPrefs.GetInt("difficult") == 3) {
-					pn+=pn/4;
+					spawnInterval+=spawnInterval/4;
 				}
 			}
 			

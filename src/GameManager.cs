@@ -49,8 +49,8 @@ public class GameManager : MonoBehaviour {
 		isSinglePlayer = !isCoOp;
 		if(isSinglePlayer) {
 			// Both sides start with the same random multiple of 10 from 100 to 990.
-			int randre = Random.Range(10,100) * 10;
-			startBluPoints = randre; startRedPoints = randre;
+			int startPoints = Random.Range(10,100) * 10;
+			startBluPoints = startPoints; startRedPoints = startPoints;
 			currentBluPoints += startBluPoints; currentRedPoints += startRedPoints;
 			OnDeploySpawnRedObject();
 		}
