@@ -36,8 +36,6 @@ public class CubeMove : MonoBehaviour {
 
 	void Update () {
 
-		CubeObj = GameObject.FindGameObjectsWithTag (enemyId);
-
 		if (!camikaze) {
 			
 			if (health <= 0) {
@@ -202,8 +200,8 @@ public class CubeMove : MonoBehaviour {
 
 		}
 
-		// CubeObj is found again here: the list from the last Update may hold cubes destroyed since, or be
-		// unset before the first Update. Its entries are re-checked by tag.
+		// CubeObj is found as the kamikaze explodes, so it holds no cube destroyed earlier and is set
+		// even before the first Update. Its entries are re-checked by tag.
 		CubeObj = GameObject.FindGameObjectsWithTag (enemyId);
 		if (CubeObj.Length > 0) {
 
